@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+
+namespace Installer.Core.Extensions
+{
+    public class ReferenceEqualityComparer : EqualityComparer<object>
+    {
+        public override bool Equals(object x, object y)
+        {
+            // The operands are typed object, so == compares references even when the type
+            // overloads ==.
+            return x == y;
+        }
+
+        public override int GetHashCode(object obj)
+        {
+            if (obj == null)
+            {
+                return 0;
+            }
+            return obj.GetHashCode();
+        }
+    }
+}

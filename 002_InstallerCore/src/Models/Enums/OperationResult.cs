@@ -1,0 +1,12 @@
+namespace Installer.Core.Models.Enums
+{
+    /// <summary>
+    /// default(OperationResult) is Success, so an unset field reports success.
+    /// </summary>
+    public enum OperationResult
+    {
+        Success,
+        FailureButContinue,
+        FatalFailure
+    };
+}

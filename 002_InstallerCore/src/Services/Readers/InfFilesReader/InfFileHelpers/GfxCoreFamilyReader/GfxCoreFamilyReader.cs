@@ -1,0 +1,58 @@
+using Installer.Core.Models.Enums;
+
+namespace Installer.Core.Services.Readers.InfFilesReader.InfFileHelpers.GfxCoreFamilyReader
+{
+    public class GfxCoreFamilyReader : IGfxCoreFamilyReader
+    {
+        /// <summary>
+        /// Named families are mapped explicitly. Any other value falls back to its numeric
+        /// position: below 14 gives Gen9, 14 to 18 gives Gen11, and 19 or above gives Gen12.
+        /// Unknown is also subject to this fallback.
+        /// </summary>
+        public GfxCoreFamily GetCoreFamily(GfxProductFamily productFamily)
+        {
+            var coreFamily = GfxCoreFamily.GenUnknown;
+            switch (productFamily)
+            {
+                case GfxProductFamily.Skylake:
+                case GfxProductFamily.Kabylake:
+                case GfxProductFamily.Coffeelake:
+                case GfxProductFamily.Willowview:
+                case GfxProductFamily.Broxton:
+                case GfxProductFamily.Geminilake:
+                case GfxProductFamily.Glenview:
+                case GfxProductFamily.Goldwaterlake:
+                case GfxProductFamily.Cannonlake:
+                case GfxProductFamily.CnxG:
+                    coreFamily = GfxCoreFamily.Gen9;
+                    break;
+                case GfxProductFamily.Icelake:
+                case GfxProductFamily.Lakefield:
+                case GfxProductFamily.Jasperlake:
+                case GfxProductFamily.Rocketlake:
+                case GfxProductFamily.IGFX_38:
+                case GfxProductFamily.IGFX_39:
+                case GfxProductFamily.IGFX_40:
+                    coreFamily = GfxCoreFamily.Gen11;
+                    break;
+                case GfxProductFamily.Tigerlake:
+                case GfxProductFamily.Dg1:
+                case GfxProductFamily.IGFX_37:
+                    coreFamily = GfxCoreFamily.Gen12;
+                    break;
+                default:
+                    // The cast to uint makes a negative enum value wrap to a large number, so it
+                    // lands in Gen12.
+                    coreFamily = (uint) productFamily switch
+                    {
+                        < 14 => GfxCoreFamily.Gen9,
+                        < 19 => GfxCoreFamily.Gen11,
+                        _ => GfxCoreFamily.Gen12
+                    };
+                    break;
+            }
+
+            return coreFamily;
+        }
+    }
+}

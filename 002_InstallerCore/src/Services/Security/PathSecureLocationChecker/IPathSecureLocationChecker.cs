@@ -1,0 +1,7 @@
+namespace Installer.Core.Services.Security.PathSecureLocationChecker
+{
+    public interface IPathSecureLocationChecker
+    {
+        bool IsSafeLocation(string path);
+    }
+}
