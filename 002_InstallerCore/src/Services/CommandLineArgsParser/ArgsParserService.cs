@@ -50,16 +50,13 @@ namespace Installer.Core.Services.CommandLineArgsParser
         /// </summary>
         public string GenerateHelpText(string customErrorMsg)
         {
-            var parserResult = _parserResult ?? Parse(Array.Empty<string>());
-            return HelpText.AutoBuild(parserResult, helpText =>
+            var helpText = HelpText.AutoBuild(_parserResult ?? Parse(Array.Empty<string>()), h => h, e => e);
+            if (!string.IsNullOrEmpty(customErrorMsg))
             {
-                if (!string.IsNullOrEmpty(customErrorMsg))
-                {
-                    helpText.AddPreOptionsLine(customErrorMsg);
-                }
+                helpText.AddPreOptionsLine(customErrorMsg);
+            }
 
-                return helpText;
-            }, example => example);
+            return helpText;
         }
 
         public void DisplayHelp()
