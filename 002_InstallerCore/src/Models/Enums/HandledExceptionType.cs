@@ -22,6 +22,12 @@ namespace Installer.Core.Models.Enums
         RebootRequired,
         DriverTypeDowngradeError,
         DriverLegacy4IdToDchError,
-        DriverLegacy4IdToDchWarning
+        DriverLegacy4IdToDchWarning,
+        FileMatchingFail = NoDriverToInstallFound,
+        DriverTypeBlocksInstallation = DriverTypeDowngradeError,
+        DriverInstallationBlockBy4IdDch = DriverLegacy4IdToDchError,
+        FailedToContinueDriverDigitalSignatureCheck = DriverDigitalSignatureError,
+        FailedToContinueDriver4Id2DchCheck = DriverLegacy4IdToDchWarning,
+        SupportedDevicesCheck = 17
     }
 }

@@ -7,6 +7,8 @@ namespace Installer.Core.Models.Enums
     {
         Success,
         FailureButContinue,
-        FatalFailure
+        FatalFailure,
+        StopWithErrors = FatalFailure,
+        SuccessWithErrors = FailureButContinue
     };
 }

@@ -7,6 +7,7 @@ namespace Installer.Core.Models.Enums
     {
         NoReboot,
         FinalReboot,
-        BeforeContinuationReboot
+        BeforeContinuationReboot,
+        None = NoReboot
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace Installer.Core.Models.Enums
 {
     /// <summary>
-    /// Exit numbers are 0 to 2, 5 to 11, 13 and 14, and no member has 3, 4 or 12.
+    /// Exit numbers are 0 to 2, 5 to 11 and 13 to 18, and no member has 3, 4 or 12.
     /// </summary>
     [Flags]
     public enum WinExitCodes
@@ -19,6 +19,13 @@ namespace Installer.Core.Models.Enums
         EXTRAS_DIGITAL_SIGNATURE_MISSING,
         INSUFFICIENT_DISK_SPACE,
         REBOOT_REQUIRED_BEFORE_SETUP = 13,
-        REBOOT_REQUIRED
+        REBOOT_REQUIRED,
+        InsufficientDiskSpaceFail = INSUFFICIENT_DISK_SPACE,
+        FileMatchingFail = DRIVER_FILE_NOT_FOUND,
+        FailedToContinueDriverDigitalSignatureCheck = DRIVER_DIGITAL_SIGNATURE_MISSING,
+        SupportedDevicesCheckFail = 15,
+        DriverTypeBlocksInstallationFail = 16,
+        WinStoreForInstalledDriverBlockInstallationFail = 17,
+        FailedToContinueDriver4Id2DchCheck = 18
     }
 }

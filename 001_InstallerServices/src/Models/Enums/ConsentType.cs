@@ -1,0 +1,8 @@
+namespace Installer.Models.Enums
+{
+    public enum ConsentType
+    {
+        Idca,
+        EnduranceGaming
+    }
+}

@@ -1,0 +1,6 @@
+namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.PlatformPreparationChecker.Validators
+{
+    public interface IDriverTypeValidator : IPlatformPreparationValidator
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.WarningProtector.Protectors
+{
+    public interface IExtrasDigitalSignatureProtector : IWarningPreInstallProtector
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Installer.Models.Enums;
+using Installer.Models.ServiceModels;
+
+namespace Installer.Services.UserInterfaceServices.ViewModelServices.ConsentStageViewModelServices.ConsentModelCreator
+{
+    public interface IConsentModelCreator
+    {
+        ConsentModel Create(ConsentType consentType);
+    }
+}

@@ -1,0 +1,130 @@
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading.Tasks;
+using Installer.Core.Models.Enums;
+using Installer.Core.Models.Results;
+using Installer.Core.Services.DirectoryCopier;
+using Installer.Core.Services.Locators.TemporaryDirectoryLocator;
+using Installer.Core.Services.TemporaryDirectoryManagementService;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.Driver;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.FileSystem.File;
+using Xunit;
+using static Installer.Tests.TestSupport;
+
+namespace Installer.Tests
+{
+    public class OperationTests
+    {
+        private static readonly ITempFolderManagementService TempFolder = new TempFolderManagementService(new TemporaryDirectoryLocator(), new DirectoryCopier());
+
+        private static async Task RunAllAsync(IReversibleOperation operation)
+        {
+            foreach (var reverseOperation in operation.GetReverseOperations())
+            {
+                Assert.Equal(OperationResult.Success, (await reverseOperation.RunAsync()).OperationResult);
+            }
+        }
+
+        [Fact]
+        public async Task J14_CopiesVerifiesAndUndoesWithABackup()
+        {
+            var folder = CreateTempFolder();
+            string source = Path.Combine(folder.FullName, "driver.sys");
+            string destination = Path.Combine(folder.FullName, "target", "driver.sys");
+            File.WriteAllText(source, "driver");
+            var copy = new CopyFileOverwriteOperation(TempFolder, source, destination) { StopOnErrors = true };
+
+            Assert.Equal(OperationResult.Success, (await copy.RunAsync()).OperationResult);
+            copy.VerifyOperationResults();
+            Assert.Equal("driver", File.ReadAllText(destination));
+
+            var delete = (DeleteFileOperation)copy.GetReverseOperations().Single();
+            Assert.Equal(OperationResult.Success, (await delete.RunAsync()).OperationResult);
+            delete.VerifyOperationResults();
+            Assert.False(File.Exists(destination));
+
+            await RunAllAsync(delete);
+            Assert.Equal("driver", File.ReadAllText(destination));
+            delete.RemoveBackups();
+        }
+
+        [Fact]
+        public async Task J14_DecompressesVerifiesAndUndoes()
+        {
+            var folder = CreateTempFolder();
+            var content = folder.CreateSubdirectory("content");
+            File.WriteAllText(Path.Combine(content.FullName, "a.sys"), "a");
+            string archive = Path.Combine(folder.FullName, "driver.ZIP");
+            ZipFile.CreateFromDirectory(content.FullName, archive);
+            string destination = Path.Combine(folder.FullName, "unpacked");
+            var decompress = new DecompressFileOperation(TempFolder, archive, destination) { StopOnErrors = true };
+
+            Assert.Equal(OperationResult.Success, (await decompress.RunAsync()).OperationResult);
+            decompress.VerifyOperationResults();
+            Assert.True(File.Exists(Path.Combine(destination, "a.sys")));
+
+            await RunAllAsync(decompress);
+            Assert.False(File.Exists(Path.Combine(destination, "a.sys")));
+        }
+
+        [Theory]
+        [InlineData(true, OperationResult.StopWithErrors)]
+        [InlineData(false, OperationResult.SuccessWithErrors)]
+        public async Task J14_MissingSourceOrArchiveFailsAsStopOnErrorsSays(bool stopOnErrors, OperationResult expected)
+        {
+            var folder = CreateTempFolder();
+            string missing = Path.Combine(folder.FullName, "missing.zip");
+            string unsupported = Path.Combine(folder.FullName, "driver.rar");
+            File.WriteAllText(unsupported, "not an archive");
+            string destination = Path.Combine(folder.FullName, "out");
+
+            var copy = new CopyFileOverwriteOperation(TempFolder, missing, destination) { StopOnErrors = stopOnErrors };
+            var decompressMissing = new DecompressFileOperation(TempFolder, missing, destination) { StopOnErrors = stopOnErrors };
+            var decompressUnsupported = new DecompressFileOperation(TempFolder, unsupported, destination) { StopOnErrors = stopOnErrors };
+
+            Assert.Equal(expected, (await copy.RunAsync()).OperationResult);
+            Assert.Equal(expected, (await decompressMissing.RunAsync()).OperationResult);
+            Assert.Equal(expected, (await decompressUnsupported.RunAsync()).OperationResult);
+            Assert.False(decompressUnsupported.OperationHasBeenExecuted);
+            Assert.Empty(decompressUnsupported.GetReverseOperations());
+            if (stopOnErrors)
+            {
+                Assert.Throws<DriverOperationException>(copy.VerifyOperationResults);
+            }
+            else
+            {
+                copy.VerifyOperationResults();
+            }
+        }
+
+        private static DriverResult Result(OperationResult result, RebootType reboot, int code = 0)
+        {
+            return new DriverResult { OperationResult = result, Reboot = reboot, WinApiReturnCode = code };
+        }
+
+        [Fact]
+        public void J15_TalliesResultsPerDeviceAndPerInf()
+        {
+            var deviceSummary = new DeviceOperationsSummary(3);
+            var infSummary = new InfOperationsSummary(3);
+            var results = new[]
+            {
+                Result(OperationResult.Success, RebootType.FinalReboot),
+                Result(OperationResult.StopWithErrors, RebootType.None, 5),
+                Result(OperationResult.SuccessWithErrors, RebootType.None)
+            };
+            foreach (var result in results)
+            {
+                deviceSummary.OperationsResults.Add((null, result));
+                infSummary.OperationsResults.Add((null, result));
+            }
+
+            Assert.Equal((1, 1, 5, false), (deviceSummary.FatalFailedOperationsAmount, deviceSummary.SoftFailedOperationsAmount, deviceSummary.LastErrorCodeOnFatalFailure, deviceSummary.AllOperationsSucceeded));
+            Assert.Equal((OperationResult.StopWithErrors, RebootType.FinalReboot), (deviceSummary.SummaryOperationResult, deviceSummary.SummaryRebootType));
+            Assert.Equal((1, 1, 5, true), (infSummary.FatalFailedOperationsAmount, infSummary.SoftFailedOperationsAmount, infSummary.LastErrorCodeOnFatalFailure, infSummary.SomeOperationsFatalFailed));
+            Assert.Equal((OperationResult.StopWithErrors, RebootType.FinalReboot), (infSummary.SummaryOperationResult, infSummary.SummaryRebootType));
+        }
+    }
+}
