@@ -1,0 +1,134 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Installer.Core.Models;
+using Installer.Core.Models.Enums;
+using Installer.Core.Services.CommandLineArgsParser;
+using Installer.Services.ApplicationServices.AppExitCodeSelector;
+using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.DeviceSupportChecker;
+using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.PlatformPreparationChecker.Helpers;
+using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.PlatformPreparationChecker.Validators;
+using Installer.Services.UserInterfaceServices.PreCheckProtectors.WarningProtector.Protectors;
+using Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageViewModelServices.ExceptionViewLoader.Loaders;
+using Installer.ViewModels.InstallerStages;
+using Xunit;
+using static Installer.Tests.TestSupport;
+
+namespace Installer.Tests
+{
+    public class PreInstallCheckTests
+    {
+        [Fact]
+        public async Task J16_PassesWhenSomeDeviceHasAMatchingDriver()
+        {
+            var bundle = await GetSampleGpuBundleAsync();
+            var checker = new DeviceSupportChecker();
+
+            await checker.StartCheckingWithUIAsync(new List<DeviceDataBundle> { bundle, new() { Device = bundle.Device } });
+
+            Assert.Null(checker.ExitCodeOnFailure);
+            Assert.Null(checker.ViewModelOnFailure);
+        }
+
+        [Fact]
+        public async Task J16_FailsWithoutMatchingDriverOrDevices()
+        {
+            var withoutDriver = new DeviceSupportChecker();
+            var noDevices = new DeviceSupportChecker();
+            var noList = new DeviceSupportChecker();
+
+            await withoutDriver.StartCheckingWithUIAsync(new List<DeviceDataBundle> { new() { Device = await GetDeviceAsync("Contoso Graphics") } });
+            await noDevices.StartCheckingInSilentAsync(new List<DeviceDataBundle>());
+            await noList.StartCheckingWithUIAsync(null);
+
+            Assert.Equal(WinExitCodes.FileMatchingFail, withoutDriver.ExitCodeOnFailure);
+            Assert.Equal(HandledExceptionType.FileMatchingFail, Assert.IsType<ErrorStageViewModel>(withoutDriver.ViewModelOnFailure).HandledExceptionType);
+            Assert.Equal(WinExitCodes.FileMatchingFail, noDevices.ExitCodeOnFailure);
+            Assert.Equal(WinExitCodes.SupportedDevicesCheckFail, noList.ExitCodeOnFailure);
+        }
+
+        private class SmallDiskSpaceValidator : DiskSpaceValidator
+        {
+            public SmallDiskSpaceValidator() : base(CreateSizeCounter(), new BytesToMegaBytesConverter())
+            {
+            }
+
+            public override ulong GetSystemDiskFreeSpace() => 1000;
+        }
+
+        private static DriverInstallSizeCounter CreateSizeCounter()
+        {
+            return new DriverInstallSizeCounter(CreateCompatibilityValidationManager(), new BytesToMegaBytesConverter());
+        }
+
+        [Fact]
+        public async Task J17_ChecksFreeDiskSpaceAgainstTheDriversNeeds()
+        {
+            var devices = new List<DeviceDataBundle> { await GetSampleGpuBundleAsync() };
+            var validator = new DiskSpaceValidator(CreateSizeCounter(), new BytesToMegaBytesConverter());
+
+            Assert.Equal((1000 + 500) * 110 / 100, await validator.GetRequiredSizeForDevicesAsync(devices));
+            Assert.True(await validator.IsPlatformPreparedAsync(devices));
+
+            Assert.False(await new SmallDiskSpaceValidator().IsPlatformPreparedAsync(devices));
+            Assert.Equal(650 / 1048576.0, InsufficientDiskSpace.MissingSpaceInMb, 12);
+            Assert.Equal(WinExitCodes.InsufficientDiskSpaceFail, validator.ExitCodeOnError);
+        }
+
+        [Fact]
+        public async Task J17_FailsForADeviceWithoutMatchingInf()
+        {
+            var validator = new DiskSpaceValidator(CreateSizeCounter(), new BytesToMegaBytesConverter());
+
+            Assert.False(await validator.IsPlatformPreparedAsync(new List<DeviceDataBundle> { new() { Device = await GetDeviceAsync("Sample Graphics") } }));
+        }
+
+        private static async Task<ICollection<DeviceDataBundle>> SwappedDriversAsync()
+        {
+            var bundle = await GetSampleGpuBundleAsync();
+            return new List<DeviceDataBundle> { new() { Device = bundle.Device, InfUsedByDevice = bundle.MatchingInstallerInf, MatchingInstallerInf = bundle.InfUsedByDevice } };
+        }
+
+        [Fact]
+        public async Task J18_BlocksALegacyDriverOverADchOne()
+        {
+            var validator = new DriverTypeValidator();
+
+            Assert.True(await validator.IsPlatformPreparedAsync(new List<DeviceDataBundle> { await GetSampleGpuBundleAsync() }));
+            Assert.False(await validator.IsPlatformPreparedAsync(await SwappedDriversAsync()));
+            Assert.Equal(HandledExceptionType.DriverTypeBlocksInstallation, validator.ViewModelOnFailure.HandledExceptionType);
+        }
+
+        [Fact]
+        public async Task J19_BlocksOrWarnsOnA2IdDchDriverOverA4IdLegacyOne()
+        {
+            var devices = new List<DeviceDataBundle> { await GetSampleGpuBundleAsync() };
+            var validator = new DriverLegacy4IdToDch2IdValidator(CreateCompatibilityValidationManager());
+            var protector = new DriverLegacy4IdToDch2IdProtector(CreateCompatibilityValidationManager());
+
+            Assert.False(await validator.IsPlatformPreparedAsync(devices));
+            Assert.True(await validator.IsPlatformPreparedAsync(await SwappedDriversAsync()));
+            Assert.True(await protector.IsProtectionBrokenAsync(devices));
+            Assert.False(await new DriverLegacy4IdToDch2IdProtector(CreateCompatibilityValidationManager()).IsProtectionBrokenAsync(await SwappedDriversAsync()));
+        }
+
+        private static DriverDigitalSignatureProtector CreateSignatureProtector(params string[] args)
+        {
+            var argsParserService = new ArgsParserService(args);
+            argsParserService.ParseResult();
+            return new DriverDigitalSignatureProtector(argsParserService, new MupModeEnableChecker(argsParserService));
+        }
+
+        [Fact]
+        public async Task J20_WarnsOnADriverWithoutCatalog()
+        {
+            var signed = new List<DeviceDataBundle> { await GetSampleGpuBundleAsync() };
+            var unsigned = await SwappedDriversAsync();
+
+            Assert.False(await CreateSignatureProtector().IsProtectionBrokenAsync(signed));
+            Assert.True(await CreateSignatureProtector().IsProtectionBrokenAsync(unsigned));
+            Assert.False(await CreateSignatureProtector("--DisableDigitalSignatureVerification").IsProtectionBrokenAsync(unsigned));
+            Assert.False(await CreateSignatureProtector("-v", "update").IsProtectionBrokenAsync(unsigned));
+            Assert.True(await CreateSignatureProtector().IsProtectionBrokenAsync(new List<DeviceDataBundle>()));
+        }
+    }
+}
