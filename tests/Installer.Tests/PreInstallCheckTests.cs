@@ -108,7 +108,7 @@ namespace Installer.Tests
             Assert.False(await validator.IsPlatformPreparedAsync(devices));
             Assert.True(await validator.IsPlatformPreparedAsync(await SwappedDriversAsync()));
             Assert.True(await protector.IsProtectionBrokenAsync(devices));
-            Assert.False(await new DriverLegacy4IdToDch2IdProtector(CreateCompatibilityValidationManager()).IsProtectionBrokenAsync(await SwappedDriversAsync()));
+            Assert.False(await protector.IsProtectionBrokenAsync(await SwappedDriversAsync()));
         }
 
         private static DriverDigitalSignatureProtector CreateSignatureProtector(params string[] args)

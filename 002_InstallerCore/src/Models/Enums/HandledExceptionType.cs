@@ -28,6 +28,7 @@ namespace Installer.Core.Models.Enums
         DriverInstallationBlockBy4IdDch = DriverLegacy4IdToDchError,
         FailedToContinueDriverDigitalSignatureCheck = DriverDigitalSignatureError,
         FailedToContinueDriver4Id2DchCheck = DriverLegacy4IdToDchWarning,
-        SupportedDevicesCheck = 17
+        SupportedDevicesCheck = 17,
+        FailedToContinueOlderDriverCheck = 18
     }
 }

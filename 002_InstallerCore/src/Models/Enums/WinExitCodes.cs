@@ -3,7 +3,7 @@ using System;
 namespace Installer.Core.Models.Enums
 {
     /// <summary>
-    /// Exit numbers are 0 to 2, 5 to 11 and 13 to 18, and no member has 3, 4 or 12.
+    /// Exit numbers are 0 to 2, 5 to 11 and 13 to 19, and no member has 3, 4 or 12.
     /// </summary>
     [Flags]
     public enum WinExitCodes
@@ -26,6 +26,7 @@ namespace Installer.Core.Models.Enums
         SupportedDevicesCheckFail = 15,
         DriverTypeBlocksInstallationFail = 16,
         WinStoreForInstalledDriverBlockInstallationFail = 17,
-        FailedToContinueDriver4Id2DchCheck = 18
+        FailedToContinueDriver4Id2DchCheck = 18,
+        FailedToContinueOlderDriverCheck = 19
     }
 }

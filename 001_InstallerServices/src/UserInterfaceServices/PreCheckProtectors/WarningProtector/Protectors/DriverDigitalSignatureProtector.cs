@@ -24,8 +24,7 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.WarningPro
         private readonly IArgsParserService _argsParserService;
         private readonly IMupModeEnableChecker _mupModeEnableChecker;
         /// <summary>
-        /// This list is filled on each check and never cleared, so repeated checks on one instance
-        /// add duplicates to the log.
+        /// Cleared at the start of each check, so it holds what the last check found.
         /// </summary>
         private readonly ICollection<IInfFile> _unsignedDrivers = new List<IInfFile>();
 
@@ -40,7 +39,8 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.WarningPro
             try
             {
                 LogStartingMessage();
-                
+                _unsignedDrivers.Clear();
+
                 // A command-line switch or the enabled state from the Mup mode checker skips the
                 // check and counts as passed.
                 if (SkipAndLogVerificationIfNeeded())

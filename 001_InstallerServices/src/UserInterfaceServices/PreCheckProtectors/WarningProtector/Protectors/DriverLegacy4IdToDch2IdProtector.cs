@@ -23,7 +23,7 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.WarningPro
     {
         private readonly ICompatibilityValidationManager _compatibilityValidationManager;
         /// <summary>
-        /// This list is not cleared between checks, so results from a previous call still count.
+        /// Cleared at the start of each check, so results from a previous call do not count.
         /// </summary>
         private readonly ICollection<DeviceDataBundle> _devicesWhichBreakProtection = new List<DeviceDataBundle>();
         
@@ -47,7 +47,8 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.WarningPro
             try
             {
                 LogCheckStarting();
-                
+                _devicesWhichBreakProtection.Clear();
+
                 // A null or empty device list, or one with a null entry, throws and is then
                 // reported as broken.
                 VerifyDevicesDataPreparation(deviceToCheck);
