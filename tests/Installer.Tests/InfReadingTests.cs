@@ -85,6 +85,7 @@ namespace Installer.Tests
             };
 
             Assert.Equal(GfxProductFamily.Unknown, new GfxProductFamilyReader(CreateCompatibilityValidationManager()).GetProductFamily(bundle));
+            Assert.Equal(GfxCoreFamily.GenUnknown, new GfxCoreFamilyReader().GetCoreFamily(GfxProductFamily.Unknown));
             Assert.Null(new GfxProductFamilyReader(CreateCompatibilityValidationManager()).GetProductFamily(new DeviceDataBundle { Device = bundle.Device }));
         }
 

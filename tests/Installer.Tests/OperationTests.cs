@@ -78,16 +78,25 @@ namespace Installer.Tests
             string missing = Path.Combine(folder.FullName, "missing.zip");
             string unsupported = Path.Combine(folder.FullName, "driver.rar");
             File.WriteAllText(unsupported, "not an archive");
+            string broken = Path.Combine(folder.FullName, "broken.zip");
+            File.WriteAllText(broken, "not an archive");
             string destination = Path.Combine(folder.FullName, "out");
 
             var copy = new CopyFileOverwriteOperation(TempFolder, missing, destination) { StopOnErrors = stopOnErrors };
             var decompressMissing = new DecompressFileOperation(TempFolder, missing, destination) { StopOnErrors = stopOnErrors };
             var decompressUnsupported = new DecompressFileOperation(TempFolder, unsupported, destination) { StopOnErrors = stopOnErrors };
+            var decompressBroken = new DecompressFileOperation(TempFolder, broken, destination) { StopOnErrors = stopOnErrors };
+            var copyOntoFolder = new CopyFileOverwriteOperation(TempFolder, broken, folder.FullName) { StopOnErrors = stopOnErrors };
 
             Assert.Equal(expected, (await copy.RunAsync()).OperationResult);
             Assert.Equal(expected, (await decompressMissing.RunAsync()).OperationResult);
             Assert.Equal(expected, (await decompressUnsupported.RunAsync()).OperationResult);
             Assert.False(decompressUnsupported.OperationHasBeenExecuted);
+            Assert.Equal(expected, (await decompressBroken.RunAsync()).OperationResult);
+            Assert.False(decompressBroken.OperationHasBeenExecuted);
+            string copyFailure = (await copyOntoFolder.RunAsync()).ResultLogMessage;
+            string reasonStart = copyFailure.Substring(copyFailure.IndexOf("Reason: ") + 8, 10);
+            Assert.Equal(copyFailure.IndexOf(reasonStart), copyFailure.LastIndexOf(reasonStart));
             Assert.Empty(decompressUnsupported.GetReverseOperations());
             if (stopOnErrors)
             {
@@ -125,6 +134,13 @@ namespace Installer.Tests
             Assert.Equal((OperationResult.StopWithErrors, RebootType.FinalReboot), (deviceSummary.SummaryOperationResult, deviceSummary.SummaryRebootType));
             Assert.Equal((1, 1, 5, true), (infSummary.FatalFailedOperationsAmount, infSummary.SoftFailedOperationsAmount, infSummary.LastErrorCodeOnFatalFailure, infSummary.SomeOperationsFatalFailed));
             Assert.Equal((OperationResult.StopWithErrors, RebootType.FinalReboot), (infSummary.SummaryOperationResult, infSummary.SummaryRebootType));
+        }
+
+        [Fact]
+        public void J15_EmptySummaryHasNoResult()
+        {
+            Assert.Equal((null, null), (new DeviceOperationsSummary(1).SummaryOperationResult, new DeviceOperationsSummary(1).SummaryRebootType));
+            Assert.Equal((null, null), (new InfOperationsSummary(1).SummaryOperationResult, new InfOperationsSummary(1).SummaryRebootType));
         }
     }
 }

@@ -72,6 +72,7 @@ namespace Installer.Tests
             Assert.False(await new SmallDiskSpaceValidator().IsPlatformPreparedAsync(devices));
             Assert.Equal(650 / 1048576.0, InsufficientDiskSpace.MissingSpaceInMb, 12);
             Assert.Equal(WinExitCodes.InsufficientDiskSpaceFail, validator.ExitCodeOnError);
+            Assert.Equal(123456789012345 / 1048576.0, new BytesToMegaBytesConverter().ConvertBytesToMegabytes(123456789012345));
         }
 
         [Fact]

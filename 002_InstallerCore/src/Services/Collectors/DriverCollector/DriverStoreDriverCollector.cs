@@ -81,11 +81,9 @@ namespace Installer.Core.Services.Collectors.DriverCollector
             }
             catch (Exception ex)
             {
-                // nameof(T) yields the literal "T", not the concrete type name, so the log line
-                // does not say which subset failed.
                 Logger.Exception(
                     ex,
-                    $"Something went wrong while searching for {nameof(T)} in DriverStore."
+                    $"Something went wrong while searching for {typeof(T).Name} in DriverStore."
                 );
             }
 

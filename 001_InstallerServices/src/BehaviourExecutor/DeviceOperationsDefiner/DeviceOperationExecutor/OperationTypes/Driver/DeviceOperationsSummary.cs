@@ -32,16 +32,16 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         public bool SomeOperationsFatalFailed => FatalFailedOperationsAmount > 0;
         public bool AllOperationsSucceeded => OperationsResults.All(o => o.driverResult.OperationResult == OperationResult.Success);
         /// <summary>
-        /// Takes the result with the highest enum value as the overall outcome. First() throws when
-        /// no results have been added.
+        /// Takes the result with the highest enum value as the overall outcome, or null when no
+        /// results have been added.
         /// </summary>
         public OperationResult? SummaryOperationResult => OperationsResults
-            .OrderByDescending(o => o.driverResult.OperationResult).First().driverResult?.OperationResult;
+            .OrderByDescending(o => o.driverResult.OperationResult).FirstOrDefault().driverResult?.OperationResult;
         /// <summary>
-        /// Uses the highest reboot value among all results. It also throws on an empty list.
+        /// Uses the highest reboot value among all results, or null on an empty list.
         /// </summary>
         public RebootType? SummaryRebootType => OperationsResults
-            .OrderByDescending(o => o.driverResult.Reboot).First().driverResult?.Reboot;
+            .OrderByDescending(o => o.driverResult.Reboot).FirstOrDefault().driverResult?.Reboot;
 
         public void Reset()
         {

@@ -7,13 +7,15 @@ namespace Installer.Core.Services.Readers.InfFilesReader.InfFileHelpers.GfxCoreF
         /// <summary>
         /// Named families are mapped explicitly. Any other value falls back to its numeric
         /// position: below 14 gives Gen9, 14 to 18 gives Gen11, and 19 or above gives Gen12.
-        /// Unknown is also subject to this fallback.
+        /// Unknown gives GenUnknown.
         /// </summary>
         public GfxCoreFamily GetCoreFamily(GfxProductFamily productFamily)
         {
             var coreFamily = GfxCoreFamily.GenUnknown;
             switch (productFamily)
             {
+                case GfxProductFamily.Unknown:
+                    break;
                 case GfxProductFamily.Skylake:
                 case GfxProductFamily.Kabylake:
                 case GfxProductFamily.Coffeelake:

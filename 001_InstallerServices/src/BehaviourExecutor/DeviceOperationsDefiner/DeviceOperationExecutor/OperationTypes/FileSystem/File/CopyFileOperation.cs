@@ -70,7 +70,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             }
             catch (Exception e)
             {
-                var msg = "Problem with copying of the '" + _sourcePath + "' file. Reason: " + e.Message + ". " + e.Message;
+                var msg = "Problem with copying of the '" + _sourcePath + "' file. Reason: " + e.Message + ".";
                 // Failures never ask for a reboot; only success passes through the configured
                 // RebootType.
                 return ResultHelpers.GetGeneralResult(StopOnErrors ? OperationResult.StopWithErrors : OperationResult.SuccessWithErrors, RebootType.None, msg);

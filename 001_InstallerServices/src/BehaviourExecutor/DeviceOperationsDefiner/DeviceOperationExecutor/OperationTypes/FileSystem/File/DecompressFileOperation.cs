@@ -152,12 +152,9 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             }
             catch (Exception e)
             {
-                // With StopOnErrors off, the extraction error is swallowed and RunAsync reports
-                // Success.
-                if (StopOnErrors)
-                {
-                    throw new DriverOperationException("Problem with extracting the " + SourceArchive.FullName + " archive. Reason: " + e.Message + ".", e);
-                }
+                // RunAsync turns the error into StopWithErrors or SuccessWithErrors, as StopOnErrors
+                // says.
+                throw new DriverOperationException("Problem with extracting the " + SourceArchive.FullName + " archive. Reason: " + e.Message + ".", e);
             }
         }
         private static readonly string[] SupportedExtensions = { "zip", "cab" };
