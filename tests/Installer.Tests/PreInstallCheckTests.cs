@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Threading.Tasks;
 using Installer.Core.Models;
 using Installer.Core.Models.Enums;
 using Installer.Core.Services.CommandLineArgsParser;
+using Installer.Core.Services.Readers.InfFilesReader;
 using Installer.Services.ApplicationServices.AppExitCodeSelector;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.DeviceSupportChecker;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.PlatformPreparationChecker.Helpers;
@@ -73,6 +75,25 @@ namespace Installer.Tests
             Assert.Equal(650 / 1048576.0, InsufficientDiskSpace.MissingSpaceInMb, 12);
             Assert.Equal(WinExitCodes.InsufficientDiskSpaceFail, validator.ExitCodeOnError);
             Assert.Equal(123456789012345 / 1048576.0, new BytesToMegaBytesConverter().ConvertBytesToMegabytes(123456789012345));
+        }
+
+        [Fact]
+        public async Task J17_CountsExtensionInfFilesBesideTheDriver()
+        {
+            var driverFolder = CreateTempFolder();
+            CopyDirectory(DataPath("Inf", "dch"), driverFolder.FullName);
+            File.WriteAllLines(Path.Combine(driverFolder.FullName, "extension.inf"), new[]
+            {
+                "[Version]", "ClassGuid = {e2f84ce7-8efa-411c-aa69-97454ca4cb57}", "Provider = Intel",
+                "[Manufacturer]", "Intel = Ext", "[Ext]", @"""Extension"" = Ext_Install, PCI\VEN_8086&DEV_1234",
+                "[DestinationDirs]", "DefaultDestDir = 13", "[Ext_Install]", "CopyFiles = @gfx_extra.dll"
+            });
+            var bundle = await GetSampleGpuBundleAsync();
+            bundle.MatchingInstallerInf = await new InfFileFactory().CreateInfFileAsync(Path.Combine(driverFolder.FullName, "graphics_dch.inf"));
+
+            long size = await new DiskSpaceValidator(CreateSizeCounter(), new BytesToMegaBytesConverter()).GetRequiredSizeForDevicesAsync(new List<DeviceDataBundle> { bundle });
+
+            Assert.Equal((1000 + 500 + 500) * 110 / 100, size);
         }
 
         [Fact]
