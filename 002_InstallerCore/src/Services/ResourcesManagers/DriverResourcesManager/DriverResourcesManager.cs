@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Installer.Core.Models;
+using Installer.Core.Services.Locators.FileLocator;
 using Installer.Core.Services.Locators.InstallerLocator;
 using Installer.Core.Services.TemporaryDirectoryManagementService;
 using Installer.Core.Utilities.Logging;
@@ -32,8 +34,7 @@ namespace Installer.Core.Services.ResourcesManagers.DriverResourcesManager
             var directories = new List<string>();
             try
             {
-                var archives = _installerLocator.LocateInstallerDirectory()
-                    .GetFiles("*.zip", new EnumerationOptions { MatchCasing = MatchCasing.CaseInsensitive });
+                var archives = new FileLocator().GetFiles(_installerLocator.GetInstallerExeLocation(), "*.zip", 0).Select(path => new FileInfo(path));
 
                 foreach (var archive in archives)
                 {

@@ -5,6 +5,7 @@ using System.Linq;
 using Installer.Core.Models.InfFileApiModels.Sections.DDInstall;
 using Installer.Core.Models.InfFileApiModels.Sections.DDInstall.Factory;
 using Installer.Core.Models.InfFileApiModels.Sections.DirectivesSections.Files.CopyFiles;
+using Installer.Core.Services.Locators.FileLocator;
 using Installer.Core.Services.Readers.DevicesReader.DeviceType;
 using Installer.Core.Services.Readers.InfFilesReader;
 using Installer.Core.Services.Readers.InfFilesReader.InfFileType;
@@ -42,7 +43,7 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProte
         private ICollection<IInfFile> GetAdditionalComponents(IDevice device)
         {
             string infDirectory = Path.GetDirectoryName(Path.GetFullPath(_infFile.InfFilePath));
-            var otherInfPaths = Directory.GetFiles(infDirectory, "*" + Core.Constants.InfFileExtension, new EnumerationOptions { MatchCasing = MatchCasing.CaseInsensitive })
+            var otherInfPaths = new FileLocator().GetFiles(infDirectory, "*" + Core.Constants.InfFileExtension, 0)
                 .Where(path => path != Path.GetFullPath(_infFile.InfFilePath));
 
             return new InfFileFactory().CreateInfFilesFromPathsAsync(otherInfPaths).GetAwaiter().GetResult()
