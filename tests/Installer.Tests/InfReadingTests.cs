@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Installer.Core.Models;
 using Installer.Core.Models.Enums;
@@ -101,6 +102,24 @@ namespace Installer.Tests
             Assert.Equal(@"PCI\VEN_8086&DEV_1234&SUBSYS_22128086", dcEntry.HardwareId.ToString());
             Assert.Equal(@"PCI\VEN_8086&DEV_1234", dchEntry.HardwareId.ToString());
             Assert.False(manager.IsSupportedByInf(await GetDeviceAsync("Contoso Graphics"), await ReadInfAsync("Inf", "dch", "graphics_dch.inf")));
+        }
+
+        [Fact]
+        public async Task J4_ReadsTheDecorationAfterADottedModelsName()
+        {
+            var (thisMachine, other) = RuntimeInformation.OSArchitecture == Architecture.Arm64 ? ("NTarm64", "NTamd64") : ("NTamd64", "NTarm64");
+            string infPath = Path.Combine(CreateTempFolder().FullName, "dotted.inf");
+            File.WriteAllText(infPath, string.Join("\n",
+                "[Version]", "Signature = \"$WINDOWS NT$\"", "Class = Display", "Provider = %Intel%", "DriverVer = 12/24/2020,30.0.100.9000",
+                "[Manufacturer]", $"%Intel% = Intel.Mfg, {thisMachine}, {other}",
+                $"[Intel.Mfg.{thisMachine}]", @"%Desc% = iTGLD_w10_DS, PCI\VEN_8086&DEV_1234",
+                $"[Intel.Mfg.{other}]", @"%Desc% = iTGLD_w10_DS, PCI\VEN_8086&DEV_5678",
+                "[Strings]", "Intel = \"Intel Corporation\"", "Desc = \"Sample Graphics\""));
+            var infFile = await new InfFileFactory().CreateInfFileAsync(infPath);
+            var manager = CreateCompatibilityValidationManager();
+
+            Assert.True(manager.IsSupportedByInf(await GetDeviceAsync("Sample Graphics"), infFile));
+            Assert.False(manager.IsSupportedByInf(await GetDeviceAsync("Intel PCI device without driver"), infFile));
         }
 
         [Fact]

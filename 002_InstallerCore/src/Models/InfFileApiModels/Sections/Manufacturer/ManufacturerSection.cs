@@ -38,7 +38,7 @@ namespace Installer.Core.Models.InfFileApiModels.Sections.Manufacturer
 
             ModelsSections = names
                 .Where(name => InfFileSectionReader.IsSectionExist(infInfoSet.InfHandle, name) == true)
-                .Select(name => new ModelsSection(InfFileSectionReader.GetInfSectionData(infInfoSet, name)))
+                .Select(name => new ModelsSection(InfFileSectionReader.GetInfSectionData(infInfoSet, name), ModelsSectionName))
                 .ToList();
         }
 

@@ -9,17 +9,17 @@ namespace Installer.Core.Models.InfFileApiModels.Sections.Models
 {
     /// <summary>
     /// A models section, e.g. [Models.NTamd64.10.0...16299]: its target-OS decoration is
-    /// NT[architecture][.major[.minor[.product type[.suite mask[.build]]]]].
+    /// NT[architecture][.major[.minor[.product type[.suite mask[.build]]]]], following the models name
+    /// that the [Manufacturer] entry gives.
     /// </summary>
     public class ModelsSection
     {
-        public ModelsSection(SectionBase section)
+        public ModelsSection(SectionBase section, string modelsSectionName)
         {
             SectionName = section?.SectionName ?? throw new ArgumentNullException(nameof(section));
             ModelsEntries = section.Directives.Select(d => new ModelsEntry(d)).ToList();
 
-            int dotIndex = SectionName.IndexOf('.');
-            string decoration = dotIndex < 0 ? string.Empty : SectionName[(dotIndex + 1)..];
+            string decoration = SectionName.Length > modelsSectionName.Length ? SectionName[(modelsSectionName.Length + 1)..] : string.Empty;
             if (!decoration.StartsWith("NT", StringComparison.OrdinalIgnoreCase))
             {
                 return;
