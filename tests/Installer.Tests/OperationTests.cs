@@ -51,6 +51,29 @@ namespace Installer.Tests
         }
 
         [Fact]
+        public async Task J14_UndoOfSameNamedDeletesRestoresEachFilesOwnContent()
+        {
+            var folder = CreateTempFolder();
+            var deletes = new[] { "x", "y" }.Select(name =>
+            {
+                File.WriteAllText(Path.Combine(folder.CreateSubdirectory(name).FullName, "dup.sys"), "FROM " + name);
+                return new DeleteFileOperation(TempFolder, Path.Combine(folder.FullName, name, "dup.sys"));
+            }).ToList();
+
+            foreach (var delete in deletes)
+            {
+                Assert.Equal(OperationResult.Success, (await delete.RunAsync()).OperationResult);
+            }
+            foreach (var delete in deletes)
+            {
+                await RunAllAsync(delete);
+            }
+
+            Assert.Equal("FROM x", File.ReadAllText(Path.Combine(folder.FullName, "x", "dup.sys")));
+            Assert.Equal("FROM y", File.ReadAllText(Path.Combine(folder.FullName, "y", "dup.sys")));
+        }
+
+        [Fact]
         public async Task J14_DecompressesVerifiesAndUndoes()
         {
             var folder = CreateTempFolder();

@@ -23,7 +23,8 @@ namespace Installer.Core.Services.TemporaryDirectoryManagementService
         {
             if (sourceFile == null) throw new ArgumentNullException(nameof(sourceFile));
 
-            var targetDirectory = CreateTempSubDirectory(targetSubDirectoryName);
+            // Each copy gets a folder of its own, so same-named files never replace each other.
+            var targetDirectory = CreateTempSubDirectory(Path.Combine(targetSubDirectoryName, Guid.NewGuid().ToString("N")));
             return sourceFile.CopyTo(Path.Combine(targetDirectory.FullName, sourceFile.Name), true);
         }
 
