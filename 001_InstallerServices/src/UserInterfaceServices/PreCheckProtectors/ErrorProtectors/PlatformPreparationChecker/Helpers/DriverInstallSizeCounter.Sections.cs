@@ -42,9 +42,9 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProte
         /// </summary>
         private ICollection<IInfFile> GetAdditionalComponents(IDevice device)
         {
-            string infDirectory = Path.GetDirectoryName(Path.GetFullPath(_infFile.InfFilePath));
-            var otherInfPaths = new FileLocator().GetFiles(infDirectory, "*" + Core.Constants.InfFileExtension, 0)
-                .Where(path => path != Path.GetFullPath(_infFile.InfFilePath));
+            string infPath = Path.GetFullPath(_infFile.InfFilePath);
+            var otherInfPaths = new FileLocator().GetFiles(Path.GetDirectoryName(infPath), "*" + Core.Constants.InfFileExtension, 0)
+                .Where(path => path != infPath);
 
             return new InfFileFactory().CreateInfFilesFromPathsAsync(otherInfPaths).GetAwaiter().GetResult()
                 .OfType<ExtensionInfFile>()
