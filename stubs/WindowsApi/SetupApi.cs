@@ -1,8 +1,10 @@
 // Stand-in for the INF functions of Windows SetupAPI: it opens an INF text file into a handle and
-// reads its sections and lines, as the installer's INF readers call them.
+// reads its sections and lines, as the installer's INF readers call them. Its cabinet functions hand
+// the work to the cabextract program (Debian's cabextract package).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -98,6 +100,42 @@ namespace Installer.Core.WindowsApi.SetupApi
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Extracts every file of the cabinet under the target directory, overwriting files there.
+        /// </summary>
+        public static void ExtractCabinet(string cabinetFile, string targetDirectory)
+        {
+            RunCabextract("-q", "-d", targetDirectory, cabinetFile);
+        }
+
+        /// <summary>
+        /// The paths of the files in the cabinet, with '/' between folders.
+        /// </summary>
+        public static IList<string> GetCabinetFileNames(string cabinetFile)
+        {
+            // cabextract lists one file a line as "size | date time | name".
+            return RunCabextract("-q", "-l", cabinetFile).Split('\n')
+                .Select(line => line.Split(" | ", 3))
+                .Where(columns => columns.Length == 3 && long.TryParse(columns[0], out _))
+                .Select(columns => columns[2].TrimEnd('\r'))
+                .ToList();
+        }
+
+        private static string RunCabextract(params string[] arguments)
+        {
+            var startInfo = new ProcessStartInfo("cabextract") { RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (var argument in arguments)
+            {
+                startInfo.ArgumentList.Add(argument);
+            }
+
+            using var process = Process.Start(startInfo);
+            var error = process.StandardError.ReadToEndAsync();
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return process.ExitCode == 0 ? output : throw new IOException(error.Result.Trim());
         }
 
         private static Dictionary<string, List<DirectiveBase>> GetSections(IntPtr infHandle)

@@ -90,6 +90,12 @@ namespace Installer.Tests
 
             await RunAllAsync(decompress);
             Assert.False(File.Exists(Path.Combine(destination, "a.sys")));
+
+            var decompressCabinet = new DecompressFileOperation(TempFolder, DataPath("driver.cab"), destination) { StopOnErrors = true };
+            Assert.Equal(OperationResult.Success, (await decompressCabinet.RunAsync()).OperationResult);
+            Assert.Equal("bin", File.ReadAllText(Path.Combine(destination, "bin", "b.sys")));
+            await RunAllAsync(decompressCabinet);
+            Assert.False(File.Exists(Path.Combine(destination, "bin", "b.sys")));
         }
 
         [Theory]

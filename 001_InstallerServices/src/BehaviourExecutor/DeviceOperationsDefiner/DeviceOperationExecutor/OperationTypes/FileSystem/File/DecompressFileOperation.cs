@@ -11,6 +11,7 @@ using Installer.Core.Resources.Languages;
 using Installer.Core.Services.TemporaryDirectoryManagementService;
 using Installer.Core.Utilities;
 using Installer.Core.Utilities.Logging;
+using Installer.Core.WindowsApi.SetupApi;
 
 namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.FileSystem.File
 {
@@ -110,11 +111,12 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             }
 
             var destinationDirectory = new DirectoryInfo(DestinationPath);
-            using var archive = ZipFile.Open(SourceArchive.FullName, ZipArchiveMode.Read);
-            var extractedArchiveEntries = archive.Entries;
+            // A cabinet's files are listed through SetupAPI, a zip archive's through its entries.
+            using var archive = IsCabinetFile(SourceArchive) ? null : ZipFile.Open(SourceArchive.FullName, ZipArchiveMode.Read);
+            var extractedArchiveEntries = archive?.Entries.Select(entry => entry.FullName) ?? SetupApi.GetCabinetFileNames(SourceArchive.FullName);
             foreach (var archiveEntry in extractedArchiveEntries)
             {
-                var towardsFilePath = System.IO.Path.Combine(destinationDirectory.FullName, archiveEntry.FullName);
+                var towardsFilePath = System.IO.Path.Combine(destinationDirectory.FullName, archiveEntry);
                 reverseOperations.Add(new DeleteFileOperation(_tempFolderManagementService, towardsFilePath));
             }
             return reverseOperations;
@@ -128,6 +130,11 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             return SupportedExtensions.Any(supportedExtension =>
                 file.Extension.TrimStart('.')
                     .Equals(supportedExtension, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private static bool IsCabinetFile(FileInfo file)
+        {
+            return file.Extension.Equals(".cab", StringComparison.OrdinalIgnoreCase);
         }
 
         private async Task DecompressFileAsync()
@@ -145,8 +152,15 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 _decompressionStarted = true;
                 await Task.Run(() =>
                 {
-                    // Overwrites existing files in the destination.
-                    ZipFile.ExtractToDirectory(SourceArchive.FullName, destinationDirectory.FullName, true);
+                    // Overwrites existing files in the destination. Cabinets are read through SetupAPI.
+                    if (IsCabinetFile(SourceArchive))
+                    {
+                        SetupApi.ExtractCabinet(SourceArchive.FullName, destinationDirectory.FullName);
+                    }
+                    else
+                    {
+                        ZipFile.ExtractToDirectory(SourceArchive.FullName, destinationDirectory.FullName, true);
+                    }
                 }).ConfigureAwait(continueOnCapturedContext: false);
 
             }
