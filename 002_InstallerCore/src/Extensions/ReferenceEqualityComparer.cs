@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace Installer.Core.Extensions
 {
@@ -17,7 +18,8 @@ namespace Installer.Core.Extensions
             {
                 return 0;
             }
-            return obj.GetHashCode();
+            // The hash of the reference, so it stays the same when the object's state changes.
+            return RuntimeHelpers.GetHashCode(obj);
         }
     }
 }

@@ -72,8 +72,8 @@ namespace Installer.Core.Services.RegistryKeysServices
                 // example "Sec" gives "Sec.HW".
                 AddHardwareDdInstallSectionRegistryEntries(GetHardwareDdInstallSection(driverDataBundle, mainDdInstallSectionName));
 
-                // The internal list itself is returned, not a copy.
-                return _readRegistryKeyBundles;
+                // A copy is returned, so the next call does not change a result already handed out.
+                return _readRegistryKeyBundles.ToList();
             }
             catch (Exception ex)
             {

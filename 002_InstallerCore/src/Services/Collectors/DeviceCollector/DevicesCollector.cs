@@ -134,9 +134,9 @@ namespace Installer.Core.Services.Collectors.DeviceCollector
             try
             {
                 // ToList snapshots the unknown-device set before filtering; the comparison ignores
-                // case.
+                // case, and a device without an enumerator is left out.
                 var pciDeviceInfoSet = await Task.Run(() =>
-                        _deviceInfoSet.UnknownDevices.ToList().Where(dev => dev.TryGetProperty<string>(DevicePropertiesRepository.DeviceEnumeratorName).Equals(deviceEnumerator, StringComparison.OrdinalIgnoreCase))
+                        _deviceInfoSet.UnknownDevices.ToList().Where(dev => string.Equals(dev.TryGetProperty<string>(DevicePropertiesRepository.DeviceEnumeratorName), deviceEnumerator, StringComparison.OrdinalIgnoreCase))
                             .ToList())
                     .ConfigureAwait(false);
 
