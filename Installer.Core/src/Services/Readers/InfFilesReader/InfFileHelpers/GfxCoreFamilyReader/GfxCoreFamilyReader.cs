@@ -5,9 +5,9 @@ namespace Installer.Core.Services.Readers.InfFilesReader.InfFileHelpers.GfxCoreF
     public class GfxCoreFamilyReader : IGfxCoreFamilyReader
     {
         /// <summary>
-        /// Named families are mapped explicitly. Any other value falls back to its numeric
-        /// position: below 14 gives Gen9, 14 to 18 gives Gen11, and 19 or above gives Gen12.
-        /// Unknown gives GenUnknown.
+        /// Named families are mapped explicitly. Any other value falls back to its position:
+        /// before Icelake gives Gen9, from Icelake up to Dg1 gives Gen11, and Dg1 or later gives
+        /// Gen12. Unknown gives GenUnknown.
         /// </summary>
         public GfxCoreFamily GetCoreFamily(GfxProductFamily productFamily)
         {
@@ -43,12 +43,10 @@ namespace Installer.Core.Services.Readers.InfFilesReader.InfFileHelpers.GfxCoreF
                     coreFamily = GfxCoreFamily.Gen12;
                     break;
                 default:
-                    // The cast to uint makes a negative enum value wrap to a large number, so it
-                    // lands in Gen12.
-                    coreFamily = (uint) productFamily switch
+                    coreFamily = productFamily switch
                     {
-                        < 14 => GfxCoreFamily.Gen9,
-                        < 19 => GfxCoreFamily.Gen11,
+                        < GfxProductFamily.Icelake => GfxCoreFamily.Gen9,
+                        < GfxProductFamily.Dg1 => GfxCoreFamily.Gen11,
                         _ => GfxCoreFamily.Gen12
                     };
                     break;
