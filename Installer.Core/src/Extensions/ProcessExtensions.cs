@@ -24,41 +24,41 @@ namespace Installer.Core.Extensions
 
         public static Process Parent(this Process process)
         {
-            return process != null ? FindPidFromIndexedProcessName(FindIndexedProcessName(process.Id)) : null;
+            return process != null ? FindParentFromIndexedProcessName(FindIndexedProcessName(process.Id)) : null;
         }
 
         private static string FindIndexedProcessName(int pid)
         {
             var processName = Process.GetProcessById(pid).ProcessName;
             var processesByName = Process.GetProcessesByName(processName);
-            var processIndexdName = string.Empty;
+            var processIndexedName = string.Empty;
 
             for (var index = 0; index < processesByName.Length; index++)
             {
                 // Counter instances for processes sharing a name are name, name#1, name#2, e.g.
                 // app, app#1, app#2.
-                processIndexdName = index == 0 ? processName : processName + "#" + index;
+                processIndexedName = index == 0 ? processName : processName + "#" + index;
 
-                using var processIdCounter = new PerformanceCounter("Process", "ID Process", processIndexdName);
+                using var processIdCounter = new PerformanceCounter("Process", "ID Process", processIndexedName);
 
                 if ((int)processIdCounter.NextValue() == pid)
                 {
-                    return processIndexdName;
+                    return processIndexedName;
                 }
             }
 
             // With no match this returns the last name tried, or empty when no process has the
             // name.
-            return processIndexdName;
+            return processIndexedName;
         }
 
-        private static Process FindPidFromIndexedProcessName(string indexedProcessName)
+        private static Process FindParentFromIndexedProcessName(string indexedProcessName)
         {
-            using var parentId = new PerformanceCounter("Process", "Creating Process ID", indexedProcessName);
+            using var parentIdCounter = new PerformanceCounter("Process", "Creating Process ID", indexedProcessName);
 
             // "Creating Process ID" holds the parent PID, and GetProcessById throws if that
             // process has exited.
-            return Process.GetProcessById((int)parentId.NextValue());
+            return Process.GetProcessById((int)parentIdCounter.NextValue());
         }
     }
 }

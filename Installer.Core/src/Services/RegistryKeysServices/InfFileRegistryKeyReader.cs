@@ -89,10 +89,10 @@ namespace Installer.Core.Services.RegistryKeysServices
 
         private static DDInstallSection GetMainDdInstallSection(DriverDataBundle driverDataBundle, string mainDdInstallSectionName)
         {
-            var mainDdFactory = new DDInstallFactory(driverDataBundle.InfFile.InfFileInfoSet);
+            var ddInstallFactory = new DDInstallFactory(driverDataBundle.InfFile.InfFileInfoSet);
             // The factory decides the section type from the name; anything other than a main
             // section is treated as an error.
-            if (mainDdFactory.CreateDDInstallSection(mainDdInstallSectionName) is DDInstallSection mainDdInstallSection)
+            if (ddInstallFactory.CreateDDInstallSection(mainDdInstallSectionName) is DDInstallSection mainDdInstallSection)
             {
                 return mainDdInstallSection;
             }
@@ -102,13 +102,13 @@ namespace Installer.Core.Services.RegistryKeysServices
 
         private static DDInstallHwSection GetHardwareDdInstallSection(DriverDataBundle driverDataBundle, string mainDdInstallSectionName)
         {
-            var mainDdFactory = new DDInstallFactory(driverDataBundle.InfFile.InfFileInfoSet);
+            var ddInstallFactory = new DDInstallFactory(driverDataBundle.InfFile.InfFileInfoSet);
             string hardwareSectionName = string.Join('.', mainDdInstallSectionName, DDInstallSectionType.HW);
             // A name that does not produce a hardware section throws, which makes the whole read
             // return an empty list.
-            if (mainDdFactory.CreateDDInstallSection(hardwareSectionName) is DDInstallHwSection hWSection)
+            if (ddInstallFactory.CreateDDInstallSection(hardwareSectionName) is DDInstallHwSection hwSection)
             {
-                return hWSection;
+                return hwSection;
             }
 
             throw new InvalidOperationException("Created section is not main hardware DDInstall section.");

@@ -20,21 +20,21 @@ namespace Installer.Core.Services.Locators.DriverStoreLocator
 
         private static string GetDriverStorePath()
         {
-            return Path.Combine(GetSystemHardDriverPath(), Constants.DriverStorePathWithoutSystemDirectory);
+            return Path.Combine(GetSystemDrivePath(), Constants.DriverStorePathWithoutSystemDirectory);
         }
 
         /// <summary>
         /// Only the root of the system folder is taken, so the store path is built from the system
         /// drive rather than the Windows directory.
         /// </summary>
-        private static string GetSystemHardDriverPath()
+        private static string GetSystemDrivePath()
         {
-            string? systemDirectoryName = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System));
+            string? systemDrivePath = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System));
 
-            if (systemDirectoryName == null)
+            if (systemDrivePath == null)
                 throw new InvalidOperationException("An error occurred while getting the system disk name.");
 
-            return systemDirectoryName;
+            return systemDrivePath;
         }
 
         private static void ThrowExceptionWhenDirectoryDoesNotExist(DirectoryInfo directory)

@@ -107,11 +107,11 @@ namespace Installer.Core.Services.Collectors.DriverCollector.InstallerDriverColl
         /// </summary>
         private async Task<ICollection<string>> GetInfFilesDirectoriesAsync()
         {
-            var infFilesDirectoriesFromRam = await _driverResourcesManager.DirectoriesWithUnzippedDriverFiles;
+            var directoriesWithUnzippedDriverFiles = await _driverResourcesManager.DirectoriesWithUnzippedDriverFiles;
 
             var infFilesDirectories = new List<string>();
 
-            foreach (var path in infFilesDirectoriesFromRam)
+            foreach (var path in directoriesWithUnzippedDriverFiles)
             {
                 // Null entries are skipped so one missing path does not abort the whole list.
                 if (path != null)

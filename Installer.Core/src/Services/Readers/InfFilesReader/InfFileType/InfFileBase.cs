@@ -168,8 +168,8 @@ namespace Installer.Core.Services.Readers.InfFilesReader.InfFileType
         {
             try
             {
-                var DestinationDirsSectionData = InfFileSectionReader.GetInfSectionData(InfFileInfoSet, Installer.Core.Models.InfFileApiModels.Sections.Constants.DestinationDirsSectionName, true);
-                return new DestinationDirsSection(DestinationDirsSectionData, InfFileInfoSet);
+                var destinationDirsSectionData = InfFileSectionReader.GetInfSectionData(InfFileInfoSet, Installer.Core.Models.InfFileApiModels.Sections.Constants.DestinationDirsSectionName, true);
+                return new DestinationDirsSection(destinationDirsSectionData, InfFileInfoSet);
             }
             catch (Exception ex)
             {

@@ -28,9 +28,9 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ConsentStag
             {
                 // If several creators declare the same kind, the first one in the injected
                 // sequence wins.
-                IConsentCreator chosenSetter = _consentCreators.FirstOrDefault(c => c.ConsentType.Equals(consentType));
+                IConsentCreator chosenCreator = _consentCreators.FirstOrDefault(c => c.ConsentType.Equals(consentType));
 
-                if (chosenSetter == null)
+                if (chosenCreator == null)
                 {
                     Logger.Error($"Couldn't find consent creator for \"{consentType}\".");
                     // Callers get null both when no creator matches and when creation throws, so
@@ -40,9 +40,9 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ConsentStag
                 
                 return new ConsentModel
                 {
-                    ConsentHeader = chosenSetter.ConsentHeader,
-                    ConsentText = chosenSetter.ConsentText,
-                    ConsentDetailedText = chosenSetter.ConsentDetailedText
+                    ConsentHeader = chosenCreator.ConsentHeader,
+                    ConsentText = chosenCreator.ConsentText,
+                    ConsentDetailedText = chosenCreator.ConsentDetailedText
                 };
             }
             catch (Exception e)

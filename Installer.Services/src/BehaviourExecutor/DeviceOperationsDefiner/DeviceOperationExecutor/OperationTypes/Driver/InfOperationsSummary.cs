@@ -12,7 +12,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
     /// </summary>
     public class InfOperationsSummary
     {
-        public IList<(IInfFile device, DriverResult driverResult)> OperationsResults { get; } =
+        public IList<(IInfFile infFile, DriverResult driverResult)> OperationsResults { get; } =
             new List<(IInfFile, DriverResult)>();
 
         public InfOperationsSummary(int targetOperationsAmount)

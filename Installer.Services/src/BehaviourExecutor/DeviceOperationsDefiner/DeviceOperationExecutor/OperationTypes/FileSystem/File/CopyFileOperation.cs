@@ -54,11 +54,11 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         {
             if (!SourceFile.Exists)
             {
-                var logMode = StopOnErrors
+                var failureResult = StopOnErrors
                     ? OperationResult.StopWithErrors
                     : OperationResult.SuccessWithErrors;
                 var msg = "The '" + _sourcePath + "' source file doesn't exist.";
-                return ResultHelpers.GetGeneralResult(logMode, RebootType.None, msg);
+                return ResultHelpers.GetGeneralResult(failureResult, RebootType.None, msg);
             }
             try
             {

@@ -116,8 +116,8 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             var extractedArchiveEntries = archive?.Entries.Select(entry => entry.FullName) ?? SetupApi.GetCabinetFileNames(SourceArchive.FullName);
             foreach (var archiveEntry in extractedArchiveEntries)
             {
-                var towardsFilePath = System.IO.Path.Combine(destinationDirectory.FullName, archiveEntry);
-                reverseOperations.Add(new DeleteFileOperation(_tempFolderManagementService, towardsFilePath));
+                var extractedFilePath = System.IO.Path.Combine(destinationDirectory.FullName, archiveEntry);
+                reverseOperations.Add(new DeleteFileOperation(_tempFolderManagementService, extractedFilePath));
             }
             return reverseOperations;
         }

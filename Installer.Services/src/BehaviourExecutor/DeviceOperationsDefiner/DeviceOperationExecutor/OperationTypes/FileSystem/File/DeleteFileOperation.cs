@@ -74,9 +74,9 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             }
             catch (Exception e)
             {
-                var mode = StopOnErrors ? OperationResult.StopWithErrors : OperationResult.SuccessWithErrors;
+                var failureResult = StopOnErrors ? OperationResult.StopWithErrors : OperationResult.SuccessWithErrors;
                 var msg = "Problem with deleting the " + DeletedFile.FullName + " file. Reason: " + e.Message + ".";
-                return ResultHelpers.GetGeneralResult(mode, RebootType.None, msg);
+                return ResultHelpers.GetGeneralResult(failureResult, RebootType.None, msg);
             }
         }
 
