@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Threading.Tasks;
 using Installer.Core.Models;
 using Installer.Core.Services.Locators.DriverStoreLocator;
@@ -96,10 +95,9 @@ namespace Installer.Core.Services.Collectors.DriverCollector
         /// </summary>
         private async Task<ICollection<IInfFile>> GetIntelInfFilesAsync()
         {
-            DirectoryInfo driverStoreDirectory;
             try
             {
-                driverStoreDirectory = _driverStoreLocator.LocateDriverStoreDirectory();
+                var driverStoreDirectory = _driverStoreLocator.LocateDriverStoreDirectory();
 
                 // File search runs on the thread pool because it is synchronous disk I/O.
                 var infFilesPaths = await Task.Run(
@@ -110,9 +108,7 @@ namespace Installer.Core.Services.Collectors.DriverCollector
                     )
                 ).ConfigureAwait(false);
 
-                var infFiles = await _infFileFactory.CreateInfFilesFromPathsAsync(infFilesPaths).ConfigureAwait(false);
-
-                return infFiles;
+                return await _infFileFactory.CreateInfFilesFromPathsAsync(infFilesPaths).ConfigureAwait(false);
             }
             catch (Exception ex)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.Design;
 using System.Threading.Tasks;
 using Installer.Core.Models.Enums;
 using Installer.Core.Services.Readers.DevicesReader.DeviceManagerApi;
@@ -61,7 +60,7 @@ namespace Installer.Core.Services.Readers.DevicesReader
                     throw new InvalidOperationException("The creation function is NULL.");
                 }
 
-                return creationFunc?.Invoke(deviceInfo);
+                return creationFunc(deviceInfo);
             }
             catch (Exception ex)
             {

@@ -51,8 +51,7 @@ namespace Installer.Core.Services.Collectors.DriverCollector.InstallerDriverColl
             {
                 var installerDirectoryInfFilesPaths = (await GetInstallerDirectoryInfFilePathsAsync().ConfigureAwait(false)).Select(f => f.FullName);
 
-                var infFiles = await _infFileFactory.CreateInfFilesFromPathsAsync(installerDirectoryInfFilesPaths).ConfigureAwait(false);
-                return infFiles;
+                return await _infFileFactory.CreateInfFilesFromPathsAsync(installerDirectoryInfFilesPaths).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
@@ -99,8 +98,7 @@ namespace Installer.Core.Services.Collectors.DriverCollector.InstallerDriverColl
                     return new List<FileInfo>();
                 }
 
-                var infFilesInDirectoryWithInstaller = infFilesPathsInDirectoryWithInstaller.Select(path => new FileInfo(path)).ToList();
-                return infFilesInDirectoryWithInstaller;
+                return infFilesPathsInDirectoryWithInstaller.Select(path => new FileInfo(path)).ToList();
             }
             catch (Exception ex)
             {

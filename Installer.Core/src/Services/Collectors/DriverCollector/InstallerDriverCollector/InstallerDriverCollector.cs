@@ -40,8 +40,7 @@ namespace Installer.Core.Services.Collectors.DriverCollector.InstallerDriverColl
                 // both lead to the temporary folders.
                 if (resultFromInstallerDirectorySearching.Count == 0)
                 {
-                    var resultFromTemporaryDirectorySearching = await _temporaryDirectoryDriverCollector.GetTemporaryDirectoryInfFilesAsync().ConfigureAwait(false);
-                    return resultFromTemporaryDirectorySearching;
+                    return await _temporaryDirectoryDriverCollector.GetTemporaryDirectoryInfFilesAsync().ConfigureAwait(false);
                 }
 
                 return resultFromInstallerDirectorySearching;

@@ -94,11 +94,9 @@ namespace Installer.Core.Services.Collectors.DriverCollector.InstallerDriverColl
                     )
             ).ConfigureAwait(false)).Any();
 
-            string driverFilesDirectoryPath = hasDriverDirectory
+            return hasDriverDirectory
                 ? Path.Combine(directoryPath, Constants.DriverFolderSubPath)
                 : directoryPath;
-
-            return driverFilesDirectoryPath;
         }
 
         /// <summary>

@@ -9,7 +9,6 @@ using Installer.Core.WindowsApi.Kernel32Api;
 using Installer.ViewModels.InstallerStages;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.Design;
 using System.IO;
 using System.Threading.Tasks;
 
@@ -163,9 +162,7 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProte
                 throw new InvalidOperationException("Cannot measure required space. Matching INF file is null.");
             }
 
-            long requiredSize = _driverInstallSizeCounter.GetInstallationSize(deviceData.Device, deviceData.MatchingInstallerInf);
-
-            return requiredSize;
+            return _driverInstallSizeCounter.GetInstallationSize(deviceData.Device, deviceData.MatchingInstallerInf);
         }
 
         private void LogDependedOnSpaceResult(bool isMoreSpaceRequired)

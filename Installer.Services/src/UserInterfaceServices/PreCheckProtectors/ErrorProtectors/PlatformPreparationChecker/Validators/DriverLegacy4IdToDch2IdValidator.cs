@@ -151,9 +151,7 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProte
             {
                 ModelsEntry? matchingModelsEntry = GetMatchingModelsEntryForDevice(device, infFile);
 
-                bool is4Id = IsIdentifier4Id(matchingModelsEntry.HardwareId);
-
-                return is4Id;
+                return IsIdentifier4Id(matchingModelsEntry.HardwareId);
             }
             catch (Exception ex)
             {

@@ -127,10 +127,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         /// </summary>
         protected override Task CopyFileAsync()
         {
-            return Task.Run((() =>
-            {
-                return SourceFile.CopyTo(DestinationFile, FileOperationsExtensions.CopyOption.OverwriteIfExists);
-            }));
+            return Task.Run(() => SourceFile.CopyTo(DestinationFile, FileOperationsExtensions.CopyOption.OverwriteIfExists));
         }
     }
 }

@@ -43,7 +43,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         {
             get
             {
-                return "Decompress \"" + (SourceArchive?.FullName) + "\" file to \"" + DestinationPath + "\"";
+                return "Decompress \"" + SourceArchive?.FullName + "\" file to \"" + DestinationPath + "\"";
             }
         }
 
