@@ -33,7 +33,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J5_CollectsInfFilesOfTheInstallerFolder()
+        public async Task CollectsInfFilesOfTheInstallerFolder()
         {
             var installerFolder = CreateTempFolder();
             CopyDirectory(DataPath("Inf"), Path.Combine(installerFolder.FullName, "Graphics"));
@@ -44,7 +44,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J5_FallsBackToUnpackedDriverArchives()
+        public async Task FallsBackToUnpackedDriverArchives()
         {
             var installerFolder = CreateTempFolder();
             var packageFolder = CreateTempFolder();
@@ -57,7 +57,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public void J5_LeavesOutPathsThroughALink()
+        public void LeavesOutPathsThroughALink()
         {
             var folder = CreateTempFolder();
             var link = Directory.CreateSymbolicLink(Path.Combine(folder.FullName, "link"), DataPath("Inf", "dch"));
@@ -76,7 +76,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J6_CollectsIntelInfFilesFromTheDriverStore()
+        public async Task CollectsIntelInfFilesFromTheDriverStore()
         {
             var store = CreateTempFolder();
             CopyDirectory(DataPath("Inf", "dch"), Path.Combine(store.FullName, "graphics_dch.inf_amd64_1"));
@@ -92,7 +92,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J7_CollectsDisplayMediaAndOtherDevicesAndLogsThem()
+        public async Task CollectsDisplayMediaAndOtherDevicesAndLogsThem()
         {
             using var collector = new DevicesCollector(new DeviceFactory(), new DeviceDetailsPreparer());
 
@@ -108,7 +108,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J8_TellsWhetherADeviceUsesTheDriver()
+        public async Task TellsWhetherADeviceUsesTheDriver()
         {
             var checker = new DriverInUseChecker(new DevicesCollector(new DeviceFactory(), new DeviceDetailsPreparer()));
 
@@ -117,7 +117,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public void J10_LocatesTheExtrasFolderAndItsComponents()
+        public void LocatesTheExtrasFolderAndItsComponents()
         {
             var installerFolder = CreateTempFolder();
             var locator = new ExtrasLocator(new TestInstallerLocator(installerFolder.FullName));

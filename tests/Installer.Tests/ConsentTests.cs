@@ -11,7 +11,7 @@ namespace Installer.Tests
     public class ConsentTests
     {
         [Fact]
-        public void J21_CreatesConsentTextsAndTogglesDetails()
+        public void CreatesConsentTextsAndTogglesDetails()
         {
             var creator = new ConsentModelCreator(new IConsentCreator[] { new IdcaConsentCreator(), new EnduranceGamingConsentCreator() });
             var stage = new ConsentStageModel { ConsentModel = creator.Create(ConsentType.Idca), DetailsBtnText = Lang.ConsentView_ShowDetailsLabel };
@@ -27,7 +27,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public void J21_HidesDetailsButtonWithoutDetailedText()
+        public void HidesDetailsButtonWithoutDetailedText()
         {
             var creator = new ConsentModelCreator(new IConsentCreator[] { new EnduranceGamingConsentCreator() });
             var stage = new ConsentStageModel { ConsentModel = creator.Create(ConsentType.EnduranceGaming), IsShowDetailsBtnVisible = true };

@@ -20,7 +20,7 @@ namespace Installer.Tests
     public class InfReadingTests
     {
         [Fact]
-        public async Task J1_ReadsIntelInfFilesIntoTheirTypedModel()
+        public async Task ReadsIntelInfFilesIntoTheirTypedModel()
         {
             var paths = Directory.GetFiles(DataPath("Inf"), "*", SearchOption.AllDirectories);
 
@@ -53,7 +53,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J2_ReadsMainThenHardwareAddRegEntriesOfTheMatchingSection()
+        public async Task ReadsMainThenHardwareAddRegEntriesOfTheMatchingSection()
         {
             var bundle = await GetSampleGpuBundleAsync();
             var reader = new InfFileRegistryKeyReader(CreateCompatibilityValidationManager());
@@ -66,7 +66,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J3_TellsProductAndCoreFamilyFromTheMatchingInstallSection()
+        public async Task TellsProductAndCoreFamilyFromTheMatchingInstallSection()
         {
             var bundle = await GetSampleGpuBundleAsync();
 
@@ -77,7 +77,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J3_UnknownInstallSectionGivesUnknownFamily()
+        public async Task UnknownInstallSectionGivesUnknownFamily()
         {
             var bundle = new DeviceDataBundle
             {
@@ -91,7 +91,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J4_MatchesDeviceToModelsEntryByItsMostSpecificId()
+        public async Task MatchesDeviceToModelsEntryByItsMostSpecificId()
         {
             var device = await GetDeviceAsync("Sample Graphics");
             var manager = CreateCompatibilityValidationManager();
@@ -105,7 +105,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J4_ReadsTheDecorationAfterADottedModelsName()
+        public async Task ReadsTheDecorationAfterADottedModelsName()
         {
             var (thisMachine, other) = RuntimeInformation.OSArchitecture == Architecture.Arm64 ? ("NTarm64", "NTamd64") : ("NTamd64", "NTarm64");
             string infPath = Path.Combine(CreateTempFolder().FullName, "dotted.inf");
@@ -123,7 +123,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J4_SkipsModelsSectionsForALaterSystem()
+        public async Task SkipsModelsSectionsForALaterSystem()
         {
             var infFile = await ReadInfAsync("Inf", "dch", "graphics_dch.inf");
 

@@ -28,7 +28,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J14_CopiesVerifiesAndUndoesWithABackup()
+        public async Task CopiesVerifiesAndUndoesWithABackup()
         {
             var folder = CreateTempFolder();
             string source = Path.Combine(folder.FullName, "driver.sys");
@@ -51,7 +51,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J14_UndoOfSameNamedDeletesRestoresEachFilesOwnContent()
+        public async Task UndoOfSameNamedDeletesRestoresEachFilesOwnContent()
         {
             var folder = CreateTempFolder();
             var deletes = new[] { "x", "y" }.Select(name =>
@@ -74,7 +74,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J14_DecompressesVerifiesAndUndoes()
+        public async Task DecompressesVerifiesAndUndoes()
         {
             var folder = CreateTempFolder();
             var content = folder.CreateSubdirectory("content");
@@ -101,7 +101,7 @@ namespace Installer.Tests
         [Theory]
         [InlineData(true, OperationResult.StopWithErrors)]
         [InlineData(false, OperationResult.SuccessWithErrors)]
-        public async Task J14_MissingSourceOrArchiveFailsAsStopOnErrorsSays(bool stopOnErrors, OperationResult expected)
+        public async Task MissingSourceOrArchiveFailsAsStopOnErrorsSays(bool stopOnErrors, OperationResult expected)
         {
             var folder = CreateTempFolder();
             string missing = Path.Combine(folder.FullName, "missing.zip");
@@ -143,7 +143,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public void J15_TalliesResultsPerDeviceAndPerInf()
+        public void TalliesResultsPerDeviceAndPerInf()
         {
             var deviceSummary = new DeviceOperationsSummary(3);
             var infSummary = new InfOperationsSummary(3);
@@ -166,7 +166,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public void J15_EmptySummaryHasNoResult()
+        public void EmptySummaryHasNoResult()
         {
             Assert.Equal((null, null), (new DeviceOperationsSummary(1).SummaryOperationResult, new DeviceOperationsSummary(1).SummaryRebootType));
             Assert.Equal((null, null), (new InfOperationsSummary(1).SummaryOperationResult, new InfOperationsSummary(1).SummaryRebootType));

@@ -20,7 +20,7 @@ namespace Installer.Tests
     public class PreInstallCheckTests
     {
         [Fact]
-        public async Task J16_PassesWhenSomeDeviceHasAMatchingDriver()
+        public async Task PassesWhenSomeDeviceHasAMatchingDriver()
         {
             var bundle = await GetSampleGpuBundleAsync();
             var checker = new DeviceSupportChecker();
@@ -32,7 +32,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J16_FailsWithoutMatchingDriverOrDevices()
+        public async Task FailsWithoutMatchingDriverOrDevices()
         {
             var withoutDriver = new DeviceSupportChecker();
             var noDevices = new DeviceSupportChecker();
@@ -63,7 +63,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J17_ChecksFreeDiskSpaceAgainstTheDriversNeeds()
+        public async Task ChecksFreeDiskSpaceAgainstTheDriversNeeds()
         {
             var devices = new List<DeviceDataBundle> { await GetSampleGpuBundleAsync() };
             var validator = new DiskSpaceValidator(CreateSizeCounter(), new BytesToMegaBytesConverter());
@@ -78,7 +78,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J17_CountsExtensionInfFilesBesideTheDriver()
+        public async Task CountsExtensionInfFilesBesideTheDriver()
         {
             var driverFolder = CreateTempFolder();
             CopyDirectory(DataPath("Inf", "dch"), driverFolder.FullName);
@@ -97,7 +97,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J17_FailsForADeviceWithoutMatchingInf()
+        public async Task FailsForADeviceWithoutMatchingInf()
         {
             var validator = new DiskSpaceValidator(CreateSizeCounter(), new BytesToMegaBytesConverter());
 
@@ -111,7 +111,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J18_BlocksALegacyDriverOverADchOne()
+        public async Task BlocksALegacyDriverOverADchOne()
         {
             var validator = new DriverTypeValidator();
 
@@ -121,7 +121,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J19_BlocksOrWarnsOnA2IdDchDriverOverA4IdLegacyOne()
+        public async Task BlocksOrWarnsOnA2IdDchDriverOverA4IdLegacyOne()
         {
             var devices = new List<DeviceDataBundle> { await GetSampleGpuBundleAsync() };
             var validator = new DriverLegacy4IdToDch2IdValidator(CreateCompatibilityValidationManager());
@@ -141,7 +141,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J20_WarnsOnADriverWithoutCatalog()
+        public async Task WarnsOnADriverWithoutCatalog()
         {
             var signed = new List<DeviceDataBundle> { await GetSampleGpuBundleAsync() };
             var unsigned = await SwappedDriversAsync();

@@ -24,7 +24,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public void J9_ReportsStatusToObserversAndTheEventLog()
+        public void ReportsStatusToObserversAndTheEventLog()
         {
             var informer = new InstallationStatusInformer();
             var observer = new RecordingObserver();
@@ -41,7 +41,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public void J11_CopiesAFolderTree()
+        public void CopiesAFolderTree()
         {
             var source = CreateTempFolder();
             File.WriteAllText(Path.Combine(source.CreateSubdirectory("a").CreateSubdirectory("b").FullName, "f.txt"), "new");
@@ -56,7 +56,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public void J12_ProcessHelpersAndReferenceEquality()
+        public void ProcessHelpersAndReferenceEquality()
         {
             using var succeeded = Process.Start("true");
             using var failed = Process.Start("false");
@@ -77,7 +77,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public void J13_ParsesTheInstallerSwitches()
+        public void ParsesTheInstallerSwitches()
         {
             var service = new ArgsParserService(new[] { "-s", "--noExtras" });
 
@@ -95,7 +95,7 @@ namespace Installer.Tests
         [Theory]
         [InlineData("-s", "-p")]
         [InlineData("--unknown")]
-        public void J13_RefusesConflictingAndUnknownSwitches(params string[] args)
+        public void RefusesConflictingAndUnknownSwitches(params string[] args)
         {
             var service = new ArgsParserService(args);
 

@@ -43,7 +43,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J20_ReportsUnsignedDriverOlderDriverAndUnsignedExtrasOnceEach()
+        public async Task ReportsUnsignedDriverOlderDriverAndUnsignedExtrasOnceEach()
         {
             var bundle = await GetSampleGpuBundleAsync();
             var devices = new List<DeviceDataBundle> { new() { Device = bundle.Device, InfUsedByDevice = bundle.MatchingInstallerInf, MatchingInstallerInf = bundle.InfUsedByDevice } };
@@ -63,7 +63,7 @@ namespace Installer.Tests
         }
 
         [Fact]
-        public async Task J20_ReportsNothingForASignedNewerDriverAndSignedExtras()
+        public async Task ReportsNothingForASignedNewerDriverAndSignedExtras()
         {
             var installerFolder = CreateTempFolder();
             WriteSignedPeFile(Path.Combine(installerFolder.CreateSubdirectory("Extras").FullName, "tool.dll"));
